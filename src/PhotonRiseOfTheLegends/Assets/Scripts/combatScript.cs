@@ -316,6 +316,9 @@ public class combatScript : MonoBehaviour {
             }
             else if (this.tag == "Town")
             {
+                foreach (GameObject thisUnit in GameObject.FindGameObjectsWithTag("Unit"))
+                    if (!thisUnit.GetComponent<unitDetails>().hasAttacked && thisUnit.GetComponent<unitDetails>().attacking && thisUnit.GetComponent<unitDetails>().player == 1 && isInList(thisUnit.GetComponent<combatScript>().attackList, this.gameObject))
+                        this.GetComponent<PhotonView>().RPC("damageNonUnit", PhotonTargets.All, this.GetComponent<PhotonView>().viewID, thisUnit.GetComponent<PhotonView>().viewID, thisUnit.GetComponent<unitDetails>().normalDamage);
             }
         }
 
