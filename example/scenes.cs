@@ -194,8 +194,8 @@ public static class scenes
 			GEAnim p = ui(field, canvas);
 			typeof(guiManager).GetField(field).SetValue(gui, p);
 			p.gameObject.AddComponent<findPortrait>().unit = n;
-			Button b = p.gameObject.AddComponent<Button>();
-			b.image = p.gameObject.AddComponent<Image>();
+			p.gameObject.AddComponent<Button>();
+			p.gameObject.AddComponent<Image>();
 			healthScript h = comp<healthScript>(p.gameObject);
 			h.unitName = n;
 			h.numbers = numbers;
@@ -261,7 +261,7 @@ public static class scenes
 	// ---------------------------------------------------------------- prefabs
 	static void prefabs()
 	{
-		blankTexture = new Texture2D(1, 1);
+		blankTexture = new Texture2D { name = "blank" };
 
 		tile = asset("tile", "Tile");
 		TileScript ts = comp<TileScript>(tile);
@@ -307,7 +307,8 @@ public static class scenes
 
 		// tutorial tooltip: 1 and 3 the arrows to the morale meters, 2 the plain pointer
 		tip = asset("tooltip");
-		for (int i = 0; i < 4; i++) if (i > 0) make("arrow" + i, tip).AddComponent<Image>().enabled = i == 2; else make("frame", tip);
+		make("frame", tip);
+		for (int i = 1; i < 4; i++) make("arrow" + i, tip).AddComponent<Image>().enabled = i == 2;
 		tipParts(tip).AddComponent<followObject>();
 
 		// morale meter tooltip: 2 the meter, 3 the gain per turn
@@ -348,7 +349,6 @@ public static class scenes
 		comp<townScript>(town).health = 150;
 		fighter(town);
 		view(town, 0);
-		town.AddComponent<BoxCollider>();
 		town.AddComponent<AudioSource>();
 		Host.RegisterResource("town", town);
 
@@ -389,19 +389,18 @@ public static class scenes
 		fighter(u);
 		comp<respawnScript>(u).respawnList = new List<Vector3>(respawn);
 		view(u, 0);
-		u.AddComponent<BoxCollider>();
 		Host.RegisterResource(prefab, u);
 		return u;
 	}
 
-	// what units, the siege engine and towns share: combatScript (own attack lists) and a health bar
+	// what units, the siege engine and towns share: combatScript (own attack lists), a health bar, a collider
 	static void fighter(GameObject g)
 	{
 		combatScript c = comp<combatScript>(g);
 		c.attackList = new List<GameObject>();
 		c.tileList = new List<GameObject>();
 		comp<healthBar>(g).barObject = bar;
-		if (g.GetComponent<BoxCollider>() == null && !g.CompareTag("Town") && !g.CompareTag("Unit")) g.AddComponent<BoxCollider>();
+		g.AddComponent<BoxCollider>();
 	}
 
 	// the animated, rendered model under a unit, town or capture point
@@ -480,8 +479,7 @@ public static class scenes
 		Object s;
 		if (!blankAssets.TryGetValue("sprite " + name, out s))
 		{
-			s = Sprite.Create(blankTexture, new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-			s.name = name;
+			s = new Sprite { name = name, texture = blankTexture };
 			blankAssets["sprite " + name] = s;
 		}
 		return (Sprite)s;
@@ -493,7 +491,7 @@ public static class scenes
 		Object o;
 		if (!blankAssets.TryGetValue(name, out o))
 		{
-			if (typeof(T) == typeof(AudioClip)) o = AudioClip.Create(name, 1, 1, 44100, false);
+			if (typeof(T) == typeof(AudioClip)) o = new AudioClip { name = name };
 			else
 			{
 				GameObject g = Host.Asset(name);

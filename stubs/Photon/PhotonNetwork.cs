@@ -168,6 +168,7 @@ public static class PhotonNetwork {
 			if (m.gen != generation) continue;
 			try {
 				handle(m.msg);
+				if (m.msg != null && m.msg[0] == 'R') break;   // joining takes the frame, as the round trip to the cloud would
 			} catch (System.Exception e) {
 				if (e is System.Reflection.TargetInvocationException && e.InnerException != null) e = e.InnerException;
 				Debug.Log(e.ToString());

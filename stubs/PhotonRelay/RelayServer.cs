@@ -52,8 +52,8 @@ public static class RelayServer {
 			c.actor = ++nextActor;
 			clients.Add(c);
 			log("actor " + c.actor + " connected (" + clients.Count + " online)");
-			send(c, msg(w => { w.Write((byte)'W'); w.Write(c.actor); }));
 			countChanged();
+			send(c, msg(w => { w.Write((byte)'W'); w.Write(c.actor); }));
 		}
 		try {
 			BinaryReader r = new BinaryReader(t.GetStream());
