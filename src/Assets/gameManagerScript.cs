@@ -437,6 +437,7 @@ public class gameManagerScript : MonoBehaviour
             myBonusMorale = 0;
             theirBonusMorale = 0;
         }
+        StartCoroutine(displayTurnNotification(2, playerTurn));
     }
 
     [PunRPC]

@@ -284,7 +284,9 @@ namespace UnityEngine
 			Time.time += dt;
 			Host.frameCount++;
 			Host.runPosted();
-			foreach (MonoBehaviour b in active()) if (!b.started && live(b) && b.isActiveAndEnabled) { b.started = true; call(b, "Start", null); }
+			// Start, also for what a Start makes in this frame
+			for (MonoBehaviour[] fresh = active().Where(b => !b.started).ToArray(); fresh.Length > 0; fresh = active().Where(b => !b.started).ToArray())
+				foreach (MonoBehaviour b in fresh) if (!b.started && live(b) && b.isActiveAndEnabled) { b.started = true; call(b, "Start", null); }
 			each("FixedUpdate");
 			triggers();
 			mouse();

@@ -102,7 +102,7 @@ namespace UnityEngine
 		{
 			client.GetStringAsync(url).ContinueWith(t =>
 			{
-				if (t.IsCompletedSuccessfully) text = t.Result.Trim(); else error = t.Exception.GetBaseException().Message;
+				if (t.IsCompletedSuccessfully) text = t.Result.Trim(); else error = t.IsCanceled ? "timed out" : t.Exception.GetBaseException().Message;
 				done = true;
 			});
 		}
