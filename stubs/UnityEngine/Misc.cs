@@ -27,7 +27,14 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && clicked; }
 		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k); }
 		public static bool GetKey(KeyCode k) { return keys.Contains(k); }
-		public static float GetAxis(string axis) { float v; return axes.TryGetValue(axis, out v) ? v : 0; }
+		public static float GetAxis(string axis)
+		{
+			float v;
+			if (axes.TryGetValue(axis, out v)) return v;
+			if (axis == "Horizontal") return (keys.Contains(KeyCode.RightArrow) ? 1 : 0) - (keys.Contains(KeyCode.LeftArrow) ? 1 : 0);
+			if (axis == "Vertical") return (keys.Contains(KeyCode.UpArrow) ? 1 : 0) - (keys.Contains(KeyCode.DownArrow) ? 1 : 0);
+			return 0;
+		}
 		internal static void clear() { clicked = false; keys.Clear(); }
 	}
 
