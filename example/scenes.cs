@@ -14,7 +14,7 @@ public static class scenes
 
 	static GameObject tile, card, node, bar, spawnText, tip, moraleTip, deckTip, hoverTip, moraleBump;
 	static GameObject town, point, puppet, mouse, troll, monkey;
-	static Texture2D blankTexture;
+	static Texture blankTexture;
 	static readonly Dictionary<string, Object> blankAssets = new Dictionary<string, Object>();
 	static bool registered;
 
@@ -261,7 +261,7 @@ public static class scenes
 	// ---------------------------------------------------------------- prefabs
 	static void prefabs()
 	{
-		blankTexture = new Texture2D { name = "blank" };
+		blankTexture = new Texture { name = "blank" };
 
 		tile = asset("tile", "Tile");
 		TileScript ts = comp<TileScript>(tile);

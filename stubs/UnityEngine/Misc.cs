@@ -12,10 +12,9 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float time, deltaTime;
-		public static float timeScale = 1;
 	}
 
-	public enum KeyCode { None, Escape, P, Return, Space, Tab, Backspace, UpArrow, DownArrow, LeftArrow, RightArrow, A, D, S, W }
+	public enum KeyCode { None, Escape, P, UpArrow, DownArrow, LeftArrow, RightArrow }
 
 	public static class Input
 	{
@@ -26,7 +25,6 @@ namespace UnityEngine
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static bool GetMouseButtonDown(int button) { return button == 0 && clicked; }
 		public static bool GetKeyDown(KeyCode k) { return keys.Contains(k); }
-		public static bool GetKey(KeyCode k) { return keys.Contains(k); }
 		public static float GetAxis(string axis)
 		{
 			float v;
@@ -67,8 +65,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.WriteLine(message); }
-		public static void LogWarning(object message) { Console.WriteLine(message); }
-		public static void LogError(object message) { Console.WriteLine(message); }
 	}
 
 	public static class Resources
@@ -122,7 +118,6 @@ namespace UnityEngine
 	// assets that are only referenced: blank placeholders
 	public class Sprite : Object { public Texture texture; }
 	public class Texture : Object { }
-	public class Texture2D : Texture { }
 	public class AudioClip : Object { }
 	public class Material : Object
 	{
@@ -133,7 +128,7 @@ namespace UnityEngine
 
 	public class GUIStyleState { public Color textColor; }
 	public class GUIStyle { public bool wordWrap; public GUIStyleState normal = new GUIStyleState(); }
-	public class GUISkin { public GUIStyle button = new GUIStyle(); public GUIStyle label = new GUIStyle(); }
+	public class GUISkin { public GUIStyle button = new GUIStyle(); }
 	public static class GUI
 	{
 		public static bool enabled = true;
@@ -152,26 +147,21 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material material = new Material();
-		public Material[] materials { get { return new[] { material }; } }
 	}
 	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 	public class Light : Behaviour { }
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1;
-		public bool isPlaying;
 		public void PlayOneShot(AudioClip c) { }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
-	public class Animation : Behaviour { public bool isPlaying; public void Play() { isPlaying = true; } }
+	public class Animation : Behaviour { public void Play() { } }
 	public class ParticleSystem : Component
 	{
-		public bool loop = true, isPlaying;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public bool loop = true;
+		public void Play() { }
 	}
 
 	public struct AnimatorStateInfo
@@ -188,9 +178,7 @@ namespace UnityEngine
 		public Dictionary<string, int> integers = new Dictionary<string, int>();
 		public void SetTrigger(string name) { state = name; stateTime = 0; }
 		public void Play(string name, int layer, float normalizedTime) { state = name; stateTime = normalizedTime; }
-		public void Play(string name) { Play(name, -1, 0); }
 		public void SetInteger(string name, int value) { integers[name] = value; }
-		public void SetBool(string name, bool value) { integers[name] = value ? 1 : 0; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { state = state, normalizedTime = stateTime }; }
 		internal void advance(float dt)
 		{
@@ -282,5 +270,5 @@ namespace UnityEngine
 		}
 	}
 
-	public class CanvasGroup : Component { public bool blocksRaycasts = true, interactable = true; public float alpha = 1; }
+	public class CanvasGroup : Component { public bool blocksRaycasts = true; }
 }

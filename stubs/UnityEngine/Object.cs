@@ -55,11 +55,6 @@ namespace UnityEngine
 			GameObject g = Clone.goOf(o);
 			if (g != null) g.transform.root.gameObject.keep = true;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			return Engine.sceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -70,7 +65,6 @@ namespace UnityEngine
 		string goTag = "Untagged";
 		public Transform transform { get; private set; }
 		public GameObject gameObject { get { return this; } }
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
@@ -86,7 +80,6 @@ namespace UnityEngine
 		internal override void setName(string n) { Engine.unindex(this); base.setName(n); Engine.index(this); }
 
 		public string tag { get { return goTag; } set { Engine.untag(this); goTag = value ?? "Untagged"; Engine.tagIndex(this); } }
-		public bool CompareTag(string t) { return goTag == t; }
 		public bool isAsset { get { return transform.root.gameObject.isAssetRoot; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
@@ -112,7 +105,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T GetComponent<T>() { return transform.GetComponent<T>(); }
-		public Component GetComponent(string typeName) { return transform.GetComponent(typeName); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponents<T>() { return transform.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
@@ -142,11 +134,6 @@ namespace UnityEngine
 			foreach (Component c in go.components) if (!c.destroyed && c is T) return (T)(object)c;
 			return default(T);
 		}
-		public Component GetComponent(string typeName)
-		{
-			foreach (Component c in go.components) if (!c.destroyed && c.GetType().Name == typeName) return c;
-			return null;
-		}
 		public T[] GetComponents<T>() { return go.components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>()
 		{
@@ -168,7 +155,6 @@ namespace UnityEngine
 		}
 		public void SendMessage(string method) { go.SendMessage(method); }
 		public void SendMessage(string method, object value) { go.SendMessage(method, value); }
-		public bool CompareTag(string t) { return go.tag == t; }
 	}
 
 	public class Behaviour : Component
@@ -186,14 +172,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.startCoroutine(this, routine); }
-		public void StopAllCoroutines() { Engine.stopCoroutines(this); }
 		public static void print(object message) { Debug.Log(message); }
-		public void Invoke(string method, float time) { Engine.startCoroutine(this, invokeLater(method, time)); }
-		IEnumerator invokeLater(string method, float time)
-		{
-			yield return new WaitForSeconds(time);
-			Engine.call(this, method, new object[0]);
-		}
 	}
 
 	// Instantiate's copy of a hierarchy (or of a single non-GameObject asset, which is returned as it is)
@@ -235,7 +214,6 @@ namespace UnityEngine
 			map[src] = g;
 			map[src.transform] = g.transform;
 			g.tag = src.tag;
-			g.layer = src.layer;
 			if (!src.activeSelf) g.SetActive(false);
 			if (parent != null) g.transform.SetParent(parent, false);
 			g.transform.localPosition = src.transform.localPosition;
@@ -268,7 +246,7 @@ namespace UnityEngine
 				{
 					if (k == typeof(MonoBehaviour)) continue;
 					// Unity serializes public fields; the stand-in's own types keep all their state
-					if (fi.IsPublic || kEngine || engine || fi.IsDefined(typeof(SerializeField), false)) list.Add(fi);
+					if (fi.IsPublic || kEngine || engine) list.Add(fi);
 				}
 			}
 			fieldCache[t] = f = list.ToArray();
@@ -302,7 +280,4 @@ namespace UnityEngine
 			return v;
 		}
 	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
 }

@@ -5,16 +5,16 @@ using UnityEngine;
 namespace UnityEngine.UI
 {
 	public class Graphic : Behaviour { public Color color = Color.white; }
-	public class Text : Graphic { public string text = ""; public int fontSize; }
-	public class Image : Graphic { public Sprite sprite, overrideSprite; public float fillAmount = 1; }
-	public struct SpriteState { public Sprite highlightedSprite, pressedSprite, disabledSprite; }
+	public class Text : Graphic { public string text = ""; }
+	public class Image : Graphic { public Sprite sprite, overrideSprite; }
+	public struct SpriteState { public Sprite highlightedSprite; }
 	public class Button : Behaviour
 	{
 		public bool interactable = true;
 		public SpriteState spriteState;
 		public Image image { get { return GetComponent<Image>(); } }
 	}
-	public class Slider : Behaviour { public float value, minValue, maxValue = 1; }
+	public class Slider : Behaviour { public float value; }
 	public class Toggle : Behaviour { public bool isOn; }
 	public class Scrollbar : Behaviour { public float size = 1, value; }
 	public class LayoutElement : Behaviour { public float preferredWidth, preferredHeight, flexibleWidth, flexibleHeight; public bool ignoreLayout; }
