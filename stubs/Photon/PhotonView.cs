@@ -21,10 +21,6 @@ public class PhotonView : MonoBehaviour {
 		views.Add(this);
 	}
 
-	void Awake(){
-		if (!views.Exists(v => (object)v == this)) views.Add(this);
-	}
-
 	public static PhotonView Find(int viewID){
 		views.RemoveAll(v => v == null);   // destroyed
 		for (int i = views.Count - 1; i >= 0; i--)

@@ -191,7 +191,7 @@ namespace UnityEngine
 			{
 				GameObject g = (GameObject)o;
 				foreach (Transform ch in g.transform.children.ToArray()) destroyNow(ch.gameObject);
-				foreach (Component c in g.components) { c.destroyed = true; if (c is MonoBehaviour) stopCoroutines((MonoBehaviour)c); }
+				foreach (Component c in g.components) { c.destroyed = true; if (c is MonoBehaviour) gone((MonoBehaviour)c); }
 				g.destroyed = true;
 				if (g.transform.parentT != null) g.transform.parentT.children.Remove(g.transform);
 				all.Remove(g); unindex(g); untag(g);
@@ -200,11 +200,11 @@ namespace UnityEngine
 			{
 				o.destroyed = true;
 				((Component)o).go.components.Remove((Component)o);
-				if (o is MonoBehaviour) stopCoroutines((MonoBehaviour)o);
+				if (o is MonoBehaviour) gone((MonoBehaviour)o);
 			}
 			else if (!(o is Transform)) o.destroyed = true;
-			behaviours.RemoveAll(b => b.destroyed);
 		}
+		static void gone(MonoBehaviour b) { behaviours.Remove(b); stopCoroutines(b); }
 
 		// coroutines
 		class Routine

@@ -238,7 +238,6 @@ namespace UnityEngine
 			FieldInfo[] f;
 			if (fieldCache.TryGetValue(t, out f)) return f;
 			List<FieldInfo> list = new List<FieldInfo>();
-			bool engine = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
 			for (Type k = t; k != null && k != typeof(Component) && k != typeof(Object); k = k.BaseType)
 			{
 				bool kEngine = k.Namespace != null && k.Namespace.StartsWith("UnityEngine");
@@ -246,7 +245,7 @@ namespace UnityEngine
 				{
 					if (k == typeof(MonoBehaviour)) continue;
 					// Unity serializes public fields; the stand-in's own types keep all their state
-					if (fi.IsPublic || kEngine || engine) list.Add(fi);
+					if (fi.IsPublic || kEngine) list.Add(fi);
 				}
 			}
 			fieldCache[t] = f = list.ToArray();
