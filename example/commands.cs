@@ -5,8 +5,10 @@
 //   drag <hand index> <object>     drag the hand's card at that index onto an object (gameBoard)
 //   key <KeyCode>                  press a key
 //   type <object> <text>           set the object's Text (the private room's name)
+//   look                           print what the screen shows now (the renderer's place)
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,6 +32,7 @@ public static class commands
 	public static void run(string line)
 	{
 		string[] w = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 1 && w[0] == "look") { look(); return; }
 		if (w.Length < 2) { if (w.Length > 0) Console.WriteLine("? " + line); return; }
 		string[] rest = w[1].Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (w[0] == "click")
@@ -66,6 +69,54 @@ public static class commands
 			else if (float.TryParse(rest[1], NumberStyles.Float, CultureInfo.InvariantCulture, out f)) g.SendMessage(rest[0], f);
 			else g.SendMessage(rest[0], rest[1]);
 		}
+	}
+
+	// the screen's present state, read from what Unity would draw: the board, the turn, the hand, the shown UI texts,
+	// the settings and the camera
+	static void look()
+	{
+		string[] side = { "nobody", "Legends", "Fairy Tales" };
+		foreach (string tag in new[] { "Unit", "SiegeEngine", "Town", "capturePoint" })
+			foreach (GameObject g in GameObject.FindGameObjectsWithTag(tag))
+			{
+				unitDetails u = g.GetComponent<unitDetails>();
+				healthBar h = g.GetComponent<healthBar>();
+				capturePoint c = g.GetComponent<capturePoint>();
+				string s = (u ? u.name : g.name) + " (" + Mathf.RoundToInt(g.transform.position.x) + "," + Mathf.RoundToInt(g.transform.position.z) + ")";
+				if (h && h.healthBarObject) s += " " + h.healthBarObject.transform.GetChild(1).GetComponent<Text>().text;
+				if (u && u.grey) s += " grey";
+				if (c) s += " held by " + side[c.ownedBy] + (c.thisSiegeTower ? ", cannon tower" : c.thisHealingTower ? ", healing tower" : c.thisBoostTower ? ", boost tower" : "");
+				Console.WriteLine(s);
+			}
+		GameObject gm = GameObject.Find("gameManager"), time = GameObject.Find("turnTime");
+		if (gm && time)
+		{
+			gameManagerScript m = gm.GetComponent<gameManagerScript>();
+			Console.WriteLine("turn: " + side[m.playerTurn] + (m.playerTurn == m.playerNo ? " (yours)" : " (theirs)") + ", time " + time.GetComponent<Text>().text);
+		}
+		foreach (string meter in new[] { "moraleBlue", "moraleRed" })
+		{
+			GameObject g = GameObject.Find(meter);
+			if (!g) continue;
+			moraleGUI m = g.GetComponent<moraleGUI>();
+			float x = g.transform.GetChild(0).GetChild(0).localPosition.x;
+			Console.WriteLine(side[m.ownedBy] + " morale level " + g.transform.GetChild(3).GetComponent<Text>().text + ", meter " + Mathf.RoundToInt((x - m.minPos) * 10 / (m.maxPos - m.minPos)) + "/10");
+		}
+		GameObject hand = GameObject.Find("handPanel");
+		for (int i = 0; hand && i < hand.transform.childCount; i++)
+		{
+			cardScript c = hand.transform.GetChild(i).GetComponent<cardScript>();
+			if (c) Console.WriteLine("card " + i + ": " + c.thisCard.name + ", " + c.thisCard.type + ", level " + c.thisCard.level + (c.GetComponent<draggable>().isPlayable ? ", playable" : ", not playable"));
+		}
+		foreach (string canvas in new[] { "Canvas", "tooltipCanvas" })
+			if (GameObject.Find(canvas))
+				foreach (GEAnim a in GameObject.Find(canvas).GetComponentsInChildren<GEAnim>())
+				{
+					string texts = string.Join(" | ", a.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)));
+					if (a.shown && texts != "") Console.WriteLine(a.name + ": " + texts);
+				}
+		Console.WriteLine("quality " + QualitySettings.currentLevel + ", volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + ", fullscreen " + Screen.fullScreen + ", resolution " + Screen.width + "x" + Screen.height);
+		if (Camera.main) Console.WriteLine("camera " + Camera.main.transform.position);
 	}
 
 	static GameObject find(string name)
