@@ -108,13 +108,17 @@ public static class commands
 			cardScript c = hand.transform.GetChild(i).GetComponent<cardScript>();
 			if (c) Console.WriteLine("card " + i + ": " + c.thisCard.name + ", " + c.thisCard.type + ", level " + c.thisCard.level + (c.GetComponent<draggable>().isPlayable ? ", playable" : ", not playable"));
 		}
-		foreach (string canvas in new[] { "Canvas", "tooltipCanvas" })
-			if (GameObject.Find(canvas))
-				foreach (GEAnim a in GameObject.Find(canvas).GetComponentsInChildren<GEAnim>())
-				{
-					string texts = string.Join(" | ", a.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)));
-					if (a.shown && texts != "") Console.WriteLine(a.name + ": " + texts);
-				}
+		foreach (string name in new[] { "Canvas", "tooltipCanvas" })
+		{
+			GameObject canvas = GameObject.Find(name);
+			if (!canvas) continue;
+			foreach (GEAnim a in canvas.GetComponentsInChildren<GEAnim>())
+			{
+				if (!a.shown) continue;
+				string texts = string.Join(" | ", a.GetComponentsInChildren<Text>().Select(t => t.text).Where(t => !string.IsNullOrEmpty(t)));
+				if (texts != "") Console.WriteLine(a.name + ": " + texts);
+			}
+		}
 		Console.WriteLine("quality " + QualitySettings.currentLevel + ", volume " + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + ", fullscreen " + Screen.fullScreen + ", resolution " + Screen.width + "x" + Screen.height);
 		if (Camera.main) Console.WriteLine("camera " + Camera.main.transform.position);
 	}
