@@ -23,7 +23,7 @@ public static class commands
 		while ((line = Console.ReadLine()) != null)
 		{
 			string l = line;
-			Host.Post(() => { run(l); Host.Post(() => done.Release()); });
+			Host.Post(() => { try { run(l); } finally { Host.Post(() => done.Release()); } });
 			done.Wait();
 		}
 		Host.Post(Application.Quit);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -161,5 +163,27 @@ public class duelTest
 		Assert.Equal(100, health(puppet));
 		Assert.Equal(-1, puppet.GetComponent<unitDetails>().deathTimer);
 		Assert.False(counter.enabled);
+	}
+
+	// every other respawn spot taken: the unit comes back on the list's first one
+	[Fact]
+	public void aUnitRespawnsOnTheFirstSpotWhenTheOthersAreTaken()
+	{
+		gameManagerScript game = play.match();
+		GameObject puppet = play.unit("Puppet"), block = new GameObject("block");
+		List<Vector3> spots = puppet.GetComponent<respawnScript>().respawnList;
+		foreach (Vector3 s in spots.Skip(1)) play.tile((int)s.x, (int)s.z).GetComponent<TileScript>().holding = block;
+		puppet.GetComponent<unitDetails>().health = 0;
+		play.frames(2);
+		for (int turn = 0; turn < 2; turn++)
+		{
+			play.input("guiManager endTurn");
+			play.frames(3);
+			game.SendMessage("nextTurn");
+			play.frames(3);
+		}
+		Assert.Equal(-1, puppet.GetComponent<unitDetails>().deathTimer);
+		Assert.Equal(new Vector3(spots[0].x, 0.5f, spots[0].z), puppet.transform.position);
+		Assert.Equal(puppet, play.tile((int)spots[0].x, (int)spots[0].z).GetComponent<TileScript>().holding);
 	}
 }

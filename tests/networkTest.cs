@@ -124,6 +124,7 @@ public class networkTest
 			Assert.Equal(6, made.Count(l => l.EndsWith("instantiates capturePoint")));
 
 			if (privateRoom) return;   // leaving is the same in both kinds of room
+			two.say("type gameManager x");   // a line that throws: the lines after it and the end of input still count
 			two.quit();
 			string won = t1 == "legendTurn in" ? "legendVictory in" : "fairyVictory in";
 			Assert.True(one.waitFor(60, won) != null, string.Join("\n", one.lines));

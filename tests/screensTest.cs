@@ -38,6 +38,7 @@ public class screensTest
 		play.input("legendDeck mouseEnter");
 		Assert.Equal(GameObject.Find("cardManager").GetComponent<cardManager>().deck.Count.ToString(), GameObject.Find("deckTooltip(Clone)").transform.GetChild(0).GetComponent<Text>().text);
 		play.input("legendDeck mouseExit");
+		play.seconds(1);                          // it moves out, then goes
 		Assert.Null(GameObject.Find("deckTooltip(Clone)"));
 		play.input("moraleBlue mouseEnterBlue");
 		Assert.Equal("0/10 Morale", GameObject.Find("moraleTooltip(Clone)").transform.GetChild(2).GetComponent<Text>().text);

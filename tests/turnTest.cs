@@ -58,6 +58,8 @@ public class turnTest
 		Assert.True(valkyrie.moved);
 		effect("Valkyrie", "evacuate");
 		effect("Anubis", "sharpen");
+		effect("Valkyrie", "sharpen");           // twice: +4 for two of its turns
+		effect("Valkyrie", "sharpen");
 		effect("Troll", "gleipnir");
 		Assert.Equal(17, play.unit("Anubis").GetComponent<unitDetails>().normalDamage);
 		play.input("guiManager endTurn");
@@ -70,12 +72,16 @@ public class turnTest
 		Assert.False(valkyrie.evacuate);
 		Assert.False(play.unit("Anubis").GetComponent<unitDetails>().sharpen);
 		Assert.Equal(15, play.unit("Anubis").GetComponent<unitDetails>().normalDamage);
+		Assert.True(play.unit("Valkyrie").GetComponent<unitDetails>().sharpen);
+		Assert.Equal(16, play.unit("Valkyrie").GetComponent<unitDetails>().normalDamage);
 		Assert.False(play.unit("Puppet").GetComponent<unitMovement>().glassSlipper);
 		Assert.True(play.unit("Merlin").GetComponent<unitDetails>().apple);
 		play.input("guiManager endTurn");
 		Assert.True(play.unit("Puppet2").GetComponent<unitDetails>().bargain);
 		theirTurnEnds(game);
 		Assert.False(play.unit("Merlin").GetComponent<unitDetails>().apple);
+		Assert.False(play.unit("Valkyrie").GetComponent<unitDetails>().sharpen);
+		Assert.Equal(14, play.unit("Valkyrie").GetComponent<unitDetails>().normalDamage);
 		play.input("guiManager endTurn");
 		Assert.False(play.unit("Puppet2").GetComponent<unitDetails>().bargain);
 		Assert.True(play.unit("Troll").GetComponent<unitMovement>().gleipnir);

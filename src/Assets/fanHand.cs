@@ -12,7 +12,7 @@ public class fanHand : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
         cardsInHand = transform.childCount;
-        centreIndex = (cardsInHand / 2);
+        centreIndex = ((cardsInHand - 1) / 2);
 
         for (float i = 0; i < cardsInHand; i++)
         {

@@ -315,7 +315,7 @@ public class gameManagerScript : MonoBehaviour
                     unit.GetComponent<unitDetails>().normalDamage -= 2;
                 }
 
-                if (unit.GetComponent<unitDetails>().sharpenTimer >= 0)
+                else if (unit.GetComponent<unitDetails>().sharpenTimer == 0)
                 {
                     unit.GetComponent<unitDetails>().sharpen = false;
                     unit.GetComponent<unitDetails>().sharpenTimer = -1;

@@ -2186,7 +2186,7 @@ public class cardManager : MonoBehaviour {
 		}
 		else if (effect == "truth")
 		{
-			StartCoroutine(displayCard(5f, 14, 1));
+			StartCoroutine(displayCard(5f, 14, 2));
 			
 			tempView.GetComponent<combatScript>().truth = myBool;
 			

@@ -555,8 +555,8 @@ public class combatManager : MonoBehaviour
 
         if (unit.GetComponent<combatScript>().aegis && unit.GetComponent<combatScript>().gothels)
         {
-            unit.GetComponent<combatScript>().aegisDamage = Mathf.RoundToInt((float)(thisDamage / 2));
-            unit.GetComponent<combatScript>().gothelAmount = Mathf.RoundToInt((float)(thisDamage / 2));
+            unit.GetComponent<combatScript>().aegisDamage = Mathf.RoundToInt(thisDamage / 2f);
+            unit.GetComponent<combatScript>().gothelAmount = Mathf.RoundToInt(thisDamage / 2f);
 
             unit.GetComponent<combatScript>().aegisAttack = true;
             unit.GetComponent<combatScript>().gothelHeal = true;
@@ -565,13 +565,13 @@ public class combatManager : MonoBehaviour
 
         if (unit.GetComponent<combatScript>().aegis)
         {
-            unit.GetComponent<combatScript>().aegisDamage = Mathf.RoundToInt((float)(thisDamage / 2));
+            unit.GetComponent<combatScript>().aegisDamage = Mathf.RoundToInt(thisDamage / 2f);
             unit.GetComponent<combatScript>().aegisAttack = true;
             return;
         }
         if (unit.GetComponent<combatScript>().gothels)
         {
-            unit.GetComponent<combatScript>().gothelAmount = Mathf.RoundToInt((float)(thisDamage / 2));
+            unit.GetComponent<combatScript>().gothelAmount = Mathf.RoundToInt(thisDamage / 2f);
 
             unit.GetComponent<combatScript>().gothelHeal = true;
             return;

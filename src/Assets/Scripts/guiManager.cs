@@ -1182,6 +1182,7 @@ public class guiManager : MonoBehaviour {
 		}
 		pamphletOut = !pamphletOut;
 		if (pamphletOut) {
+			pageTurn = false;
 			pamphletImage.transform.GetChild(0).GetComponent<Image>().sprite = page1;
 			pamphletImage.MoveIn (eGUIMove.SelfAndChildren);
 			closePamphlet.MoveIn ();

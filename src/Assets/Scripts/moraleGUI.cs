@@ -254,7 +254,7 @@ public class moraleGUI : MonoBehaviour
     public void mouseExitBlue()
     {
         thisTooltip.GetComponent<GEAnim>().MoveOut(eGUIMove.Self);
-        Destroy(thisTooltip);
+        Destroy(thisTooltip, 1.0f);
         mouseOverBlue = false;
     }
     public void mouseEnterRed()
@@ -271,7 +271,7 @@ public class moraleGUI : MonoBehaviour
     public void mouseExitRed()
     {
         thisTooltip.GetComponent<GEAnim>().MoveOut(eGUIMove.Self);
-        Destroy(thisTooltip);
+        Destroy(thisTooltip, 1.0f);
         mouseOverRed = false;
     }
     IEnumerator showCardDraw(float duration, GameObject moraleBar, int xOff, int yOff)

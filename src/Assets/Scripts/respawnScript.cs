@@ -20,7 +20,7 @@ public class respawnScript : MonoBehaviour
     //action to take when a character has killed this one
     public Vector3 respawnPos()
     {
-        for(int i = respawnList.Count - 1; i > 0; i--)
+        for(int i = respawnList.Count - 1; i >= 0; i--)
         {
             Vector3 newPos = respawnList[i];
             if(GameObject.Find("(" + newPos.x + "," + newPos.z + ")").GetComponent<TileScript>().holding == null)

@@ -62,6 +62,7 @@ public class tooltipManager : MonoBehaviour {
     // Update is called once per frame
     void Update() {
         if(tooltipsEnabled) {
+            canvas = GameObject.Find("Canvas");
             if(Application.loadedLevel == 1) {
                     cardManagerScript = GameObject.Find("cardManager").GetComponent<cardManager>();
                     if(cardManagerScript.handSize == cardManagerScript.handLimit && !fullHand) {
@@ -70,7 +71,6 @@ public class tooltipManager : MonoBehaviour {
                     }
                 
             }
-            canvas = GameObject.Find("Canvas");
             if(turnNo == 2 && !turn2) {
                 StartCoroutine(markEvent("turn_2", null));
                 turn2 = true;

@@ -33,7 +33,7 @@ public class tooltipScript : MonoBehaviour {
 
     public void mouseExit() {
         thisTooltip.GetComponent<GEAnim>().MoveOut(eGUIMove.Self);
-        Destroy(thisTooltip);
+        Destroy(thisTooltip, 1.0f);
         mouseOver = false;
     }
 }

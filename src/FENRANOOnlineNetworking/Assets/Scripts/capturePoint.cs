@@ -315,7 +315,7 @@ public class capturePoint : MonoBehaviour {
 		}
 		moraleObject.GetComponent<GEAnim>().MoveOut(eGUIMove.SelfAndChildren);
 
-		Destroy(moraleObject);
+		Destroy(moraleObject, 1.0f);
 
 	}
 }

@@ -150,7 +150,7 @@ public class combatScript : MonoBehaviour {
                 {
                     if (thisOne == null)
                     {
-                        return;
+                        continue;
                     }
                     thisOne.GetComponent<combatScript>().attackedBy = null;
                     thisOne.GetComponent<combatScript>().attackTarget = null;
@@ -562,7 +562,7 @@ public class combatScript : MonoBehaviour {
             {
                 theAttacker.transform.rotation = Quaternion.Euler(0, 90, 0);
             }
-            theDamaged.GetComponent<townScript>().takeDamage(damage);
+            theDamaged.GetComponent<townScript>().takeDamage(myDamage);
         }
 
         if (theAttacker.GetComponent<combatScript>().hepAttack)

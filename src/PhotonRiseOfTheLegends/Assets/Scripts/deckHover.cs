@@ -90,7 +90,7 @@ public class deckHover : MonoBehaviour
         if (playerNo == gameManager.playerNo)
         {
             thisTooltip.GetComponent<GEAnim>().MoveOut(eGUIMove.Self);
-            Destroy(thisTooltip);
+            Destroy(thisTooltip, 1.0f);
             mouseOver = false;
         }
     }

@@ -110,7 +110,7 @@ public class draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
         for (int i = 0; i < parentToReturnTo.childCount; i++)
         {
-            if(this.transform.localPosition.x < parentToReturnTo.GetChild(i).localPosition.x)
+            if(this.transform.position.x < parentToReturnTo.GetChild(i).position.x)
             {
                 newSiblingIdx = i;
                 if (placeholder.transform.GetSiblingIndex() < newSiblingIdx)
