@@ -314,7 +314,6 @@ public class gameManagerScript : MonoBehaviour
                     unit.GetComponent<unitDetails>().sharpenTimer--;
                     unit.GetComponent<unitDetails>().normalDamage -= 2;
                 }
-
                 else if (unit.GetComponent<unitDetails>().sharpenTimer == 0)
                 {
                     unit.GetComponent<unitDetails>().sharpen = false;
