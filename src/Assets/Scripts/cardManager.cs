@@ -285,12 +285,12 @@ public class cardManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{	
-		length = cards.Count;
 		
 //------------HAND SIZE
 		if (GameObject.Find("handPanel"))
 		{
 			handSize = GameObject.Find("handPanel").transform.childCount;
+			length = handSize;
 		}
 //------------END HAND SIZE
 		
