@@ -85,6 +85,7 @@ public class mainMenuScript : MonoBehaviour {
 	void Update(){
 
 		if(myReady && theirReady && roomCreator){
+			roomCreator = false;
 			startGame();
 			GetComponent<PhotonView>().RPC("startTheirGame",PhotonTargets.Others);
 		}
